@@ -26,11 +26,14 @@ namespace mpxxSetup
                         fs1.Close();
                         info = new FileInfo(filepath);
                     }
-                    // Once the file passes 10485760 bytes (10 MB), it is moved out, but info still
-                    // points at the original path, so the write below recreates the file.
+                    // Once the file passes 10485760 bytes (10 MB), it is moved out to a folder named
+                    // by the time of day without ':', which is created first; info still points at
+                    // the original path, so the write below recreates the file.
                     if (info.Length > 10485760)
                     {
-                        File.Move(filepath, AppDomain.CurrentDomain.BaseDirectory + DateTime.Now.TimeOfDay + "\\" + "LogFile.txt");
+                        string movedir = AppDomain.CurrentDomain.BaseDirectory + "\\" + DateTime.Now.TimeOfDay.ToString("hhmmssfffffff");
+                        System.IO.Directory.CreateDirectory(movedir);
+                        File.Move(filepath, movedir + "\\" + "LogFile.txt");
                     }
                     try
                     {

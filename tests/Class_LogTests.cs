@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace mpxxSetup.Tests
@@ -33,6 +34,22 @@ namespace mpxxSetup.Tests
             string text = Guid.NewGuid().ToString("N");
             Class_Log.WriteLogFile(text);
             Assert.Matches("------------------------------------ \r\n " + Stamp + text + "\r\n", File.ReadAllText(DayFile("ErrLog")));
+        }
+
+        [Fact]
+        public void WriteLogFile_MovesDayFileOverTenMegabytesOut()
+        {
+            string name = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(LogDir(name));
+            File.WriteAllText(DayFile(name), new string('x', 10485761));
+            string[] before = Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory);
+
+            Class_Log.WriteLogFile("after big", name);
+
+            string moved = Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory).Except(before).Single();
+            Assert.Equal(10485761, new FileInfo(Path.Combine(moved, "LogFile.txt")).Length);
+            Assert.Matches("^" + Stamp + "after big\r\n$", File.ReadAllText(DayFile(name)));
+            Directory.Delete(moved, true);
         }
 
         [Fact]
