@@ -33,7 +33,6 @@ namespace mpxxSetup
                     break;
                 case "exit":
                     Form form = new Form();
-                    form.Text = "mpxxSetup";
                     form.Shown += (sender, e) => Class_Setup.Exit();
                     Application.Run(form);
                     Console.WriteLine("Application.Run ended");
