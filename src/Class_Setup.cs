@@ -50,8 +50,7 @@ namespace mpxxSetup
         /// </summary>
         public static void Exit()
         {
-            MessageBoxButtons messButton = MessageBoxButtons.OKCancel;
-            DialogResult dr = MessageBox.Show("确定要取消吗?", "取消安装", messButton, MessageBoxIcon.Warning);
+            DialogResult dr = MessageBox.Show("确定要取消吗?", "取消安装", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
             if (dr == DialogResult.OK)//如果点击“确定”按钮
             {
                 // Application.Exit closes the message loops; code after the call still runs before
