@@ -100,7 +100,7 @@ namespace mpxxSetup
                     // Letters are stripped from the file name first, so "2017-09-18.txt" leaves
                     // "2017-09-18." before the time is appended; a name that still fails to parse
                     // throws and ends the whole loop.
-                    DateTime dt = System.Convert.ToDateTime(NameStr.Substring(0, NameStr.Length) + " 00:00:00");
+                    DateTime dt = System.Convert.ToDateTime(NameStr + " 00:00:00");
                     DateTime dt2 = DateTime.Now.AddMonths(-pubfileVal);
                     // Files whose date is more than one month before now are deleted; with
                     // pubfileVal = 1, a file dated on the 10th is kept until the 10th of the next
